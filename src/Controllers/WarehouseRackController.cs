@@ -2,9 +2,8 @@ using System.Text.Json;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
 using GALREVAN.Framework.ApiUtils.Controllers;
-using GALREVAN.Framework.ApiUtils.Responses;
+using GALREVAN.Framework.Common.Responses;
 using GALREVAN.Framework.ApiUtils.Utils;
-using GALREVAN.Framework.Business;
 using GALREVAN.Framework.Common;
 using GALREVAN.SWarehouse.Apis.Models;
 using GALREVAN.SWarehouse.Business.Constants;
@@ -25,8 +24,8 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
     {
         private readonly IWarehouseRackService _warehouseRackService;
 
-        public WarehouseRackController(IWarehouseRackService warehouseRackService, IHttpRequestHelper httpRequestHelper,
-            ILogger<WarehouseRackController> logger) : base(httpRequestHelper, logger: logger)
+        public WarehouseRackController(IWarehouseRackService warehouseRackService,
+            ILogger<WarehouseRackController> logger) : base(logger)
         {
             _warehouseRackService = warehouseRackService;
         }

@@ -1,0 +1,51 @@
+using GALREVAN.Framework.Common.Responses;
+using GALREVAN.SWarehouse.DB;
+using GALREVAN.SWarehouse.Entities;
+using Microsoft.EntityFrameworkCore;
+
+namespace GALREVAN.SWarehouse.Business.Services
+{
+    /// <summary>Scoping, paging and saving shared by the services.</summary>
+    public static class ServiceExtensions
+    {
+        public static IQueryable<T> OfApplication<T>(this IQueryable<T> query, Guid? applicationId) where T : EntityBase
+        {
+            return query.Where(x => x.ApplicationId == applicationId);
+        }
+
+        public static async Task<ResponsePagination<T>> ToPaginationAsync<T>(this IQueryable<T> query, PaginationQueryModel page)
+        {
+            return new ResponsePagination<T>
+            {
+                TotalCount = await query.CountAsync(),
+                CurrentPage = page.CurrentPage,
+                PageSize = page.PageSize,
+                Data = await query.Skip((page.CurrentPage - 1) * page.PageSize).Take(page.PageSize).ToListAsync()
+            };
+        }
+
+        /// <summary>
+        /// Maps onto the application's record with this id, or onto a new record created under that
+        /// id (a new one when empty), and stamps the user. The caller saves the changes.
+        /// </summary>
+        public static async Task<T> SaveEntityAsync<T>(this WarehouseDbContext dbContext, Guid? applicationId, Guid id,
+            Guid userId, Func<T, T> map) where T : EntityBase, new()
+        {
+            var stored = await dbContext.Set<T>().OfApplication(applicationId).FirstOrDefaultAsync(x => x.Id == id);
+            var createdBy = stored?.CreatedBy ?? userId;
+            var createdDate = stored?.CreatedDate ?? DateTime.Now;
+            var entity = map(stored ?? new T());
+            entity.Id = id == Guid.Empty ? Guid.NewGuid() : id;
+            entity.ApplicationId = applicationId;
+            entity.CreatedBy = createdBy;
+            entity.CreatedDate = createdDate;
+            entity.UpdatedBy = stored == null ? null : userId;
+            entity.UpdatedDate = stored == null ? null : DateTime.Now;
+            if (stored == null)
+            {
+                dbContext.Add(entity);
+            }
+            return entity;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace GALREVAN.SWarehouse.Business
+{
+    public class StockWarehouseQueryModel : PaginationQueryModel
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace GALREVAN.SWarehouse.Entities.Enums
+{
+    public enum StockLocationUsage
+    {
+        View,
+        Internal,
+        Supplier,
+        Customer,
+        Inventory,
+        Transit
+    }
+}

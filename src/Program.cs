@@ -1,0 +1,22 @@
+using GALREVAN.SWarehouse.Business.Interfaces;
+using GALREVAN.SWarehouse.Business.Services;
+using GALREVAN.SWarehouse.DB;
+using Microsoft.EntityFrameworkCore;
+
+var builder = WebApplication.CreateBuilder(args);
+
+builder.Services.AddControllers();
+builder.Services.AddApiVersioning();
+builder.Services.AddDbContext<WarehouseDbContext>(options =>
+    options.UseSqlite(builder.Configuration.GetConnectionString("Warehouse")));
+builder.Services.AddScoped<IStockWarehouseService, StockWarehouseService>();
+
+var app = builder.Build();
+
+using (var scope = app.Services.CreateScope())
+{
+    scope.ServiceProvider.GetRequiredService<WarehouseDbContext>().Database.Migrate();
+}
+
+app.MapControllers();
+app.Run();
