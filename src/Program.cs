@@ -10,6 +10,7 @@ builder.Services.AddApiVersioning();
 builder.Services.AddDbContext<WarehouseDbContext>(options =>
     options.UseSqlite(builder.Configuration.GetConnectionString("Warehouse")));
 builder.Services.AddScoped<IStockWarehouseService, StockWarehouseService>();
+builder.Services.AddScoped<IStockLocationService, StockLocationService>();
 
 var app = builder.Build();
 
