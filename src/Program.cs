@@ -1,5 +1,6 @@
 using GALREVAN.SWarehouse.Business.Interfaces;
 using GALREVAN.SWarehouse.Business.Services;
+using GALREVAN.SWarehouse.Business.Warehouses;
 using GALREVAN.SWarehouse.DB;
 using Microsoft.EntityFrameworkCore;
 
@@ -11,6 +12,7 @@ builder.Services.AddDbContext<WarehouseDbContext>(options =>
     options.UseSqlite(builder.Configuration.GetConnectionString("Warehouse")));
 builder.Services.AddScoped<IStockWarehouseService, StockWarehouseService>();
 builder.Services.AddScoped<IStockLocationService, StockLocationService>();
+builder.Services.AddScoped<IWarehouseRackService, WarehouseRackService>();
 
 var app = builder.Build();
 
