@@ -13,6 +13,8 @@ builder.Services.AddDbContext<WarehouseDbContext>(options =>
 builder.Services.AddScoped<IStockWarehouseService, StockWarehouseService>();
 builder.Services.AddScoped<IStockLocationService, StockLocationService>();
 builder.Services.AddScoped<IWarehouseRackService, WarehouseRackService>();
+builder.Services.AddScoped<IStockMoveService, StockMoveService>();
+builder.Services.AddScoped<IStockMoveLineService, StockMoveLineService>();
 
 var app = builder.Build();
 

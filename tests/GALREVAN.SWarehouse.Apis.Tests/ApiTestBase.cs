@@ -70,5 +70,7 @@ namespace GALREVAN.SWarehouse.Apis.Tests
     public static class JsonElementExtensions
     {
         public static string Str(this JsonElement element, string name) => element.GetProperty(name).ToString();
+
+        public static decimal Dec(this JsonElement element, string name) => element.GetProperty(name).GetDecimal();
     }
 }

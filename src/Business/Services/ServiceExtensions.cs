@@ -13,6 +13,18 @@ namespace GALREVAN.SWarehouse.Business.Services
             return query.Where(x => x.ApplicationId == applicationId);
         }
 
+        public static Task<T> FindInApplicationAsync<T>(this IQueryable<T> query, Guid? applicationId, Guid id)
+            where T : EntityBase
+        {
+            return query.OfApplication(applicationId).FirstOrDefaultAsync(x => x.Id == id);
+        }
+
+        public static Task<List<T>> FindManyInApplicationAsync<T>(this IQueryable<T> query, Guid? applicationId,
+            IEnumerable<Guid> ids) where T : EntityBase
+        {
+            return query.OfApplication(applicationId).Where(x => ids.Contains(x.Id)).ToListAsync();
+        }
+
         public static async Task<ResponsePagination<T>> ToPaginationAsync<T>(this IQueryable<T> query, PaginationQueryModel page)
         {
             return new ResponsePagination<T>
@@ -31,7 +43,7 @@ namespace GALREVAN.SWarehouse.Business.Services
         public static async Task<T> SaveEntityAsync<T>(this WarehouseDbContext dbContext, Guid? applicationId, Guid id,
             Guid userId, Func<T, T> map) where T : EntityBase, new()
         {
-            var stored = await dbContext.Set<T>().OfApplication(applicationId).FirstOrDefaultAsync(x => x.Id == id);
+            var stored = await dbContext.Set<T>().FindInApplicationAsync(applicationId, id);
             var createdBy = stored?.CreatedBy ?? userId;
             var createdDate = stored?.CreatedDate ?? DateTime.Now;
             var entity = map(stored ?? new T());
@@ -46,6 +58,39 @@ namespace GALREVAN.SWarehouse.Business.Services
                 dbContext.Add(entity);
             }
             return entity;
+        }
+
+        /// <summary>Adds a new move and its one move line, with the move's product, quantity, locations and state.</summary>
+        public static StockMove AddMoveWithLine(this WarehouseDbContext dbContext, Guid? applicationId, Guid userId,
+            StockMove move)
+        {
+            move.Id = Guid.NewGuid();
+            move.ApplicationId = applicationId;
+            move.CreatedBy = userId;
+            move.CreatedDate = DateTime.Now;
+            dbContext.Add(move);
+            dbContext.Add(new StockMoveLine
+            {
+                Id = Guid.NewGuid(),
+                ApplicationId = applicationId,
+                MoveId = move.Id,
+                ProductId = move.ProductId,
+                Quantity = move.Quantity,
+                LocationId = move.LocationId,
+                LocationDestId = move.LocationDestId,
+                State = move.State,
+                CreatedBy = userId,
+                CreatedDate = move.CreatedDate
+            });
+            return move;
+        }
+
+        /// <summary>Removes the moves with their move lines. The caller saves the changes.</summary>
+        public static async Task RemoveMovesWithLinesAsync(this WarehouseDbContext dbContext, List<StockMove> moves)
+        {
+            var moveIds = moves.Select(x => (Guid?)x.Id).ToList();
+            dbContext.RemoveRange(await dbContext.StockMoveLines.Where(x => moveIds.Contains(x.MoveId)).ToListAsync());
+            dbContext.RemoveRange(moves);
         }
     }
 }

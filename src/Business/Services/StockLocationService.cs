@@ -53,7 +53,7 @@ namespace GALREVAN.SWarehouse.Business.Services
 
         public Task<StockLocation> FindAsync(Guid? applicationId, Guid id)
         {
-            return _dbContext.StockLocations.OfApplication(applicationId).FirstOrDefaultAsync(x => x.Id == id);
+            return _dbContext.StockLocations.FindInApplicationAsync(applicationId, id);
         }
 
         public async Task<StockLocation> SaveAsync(Guid? applicationId, StockLocation model, Guid userId)
@@ -81,8 +81,7 @@ namespace GALREVAN.SWarehouse.Business.Services
 
         public async Task<List<StockLocation>> DeleteManyAsync(Guid? applicationId, Guid[] ids)
         {
-            var locations = await _dbContext.StockLocations.OfApplication(applicationId)
-                .Where(x => ids.Contains(x.Id)).ToListAsync();
+            var locations = await _dbContext.StockLocations.FindManyInApplicationAsync(applicationId, ids);
             _dbContext.RemoveRange(locations);
             await _dbContext.SaveChangesAsync();
             return locations;

@@ -23,7 +23,7 @@ namespace GALREVAN.SWarehouse.Business.Services
 
         public Task<StockWarehouse> FindAsync(Guid? applicationId, Guid id)
         {
-            return _dbContext.StockWarehouses.OfApplication(applicationId).FirstOrDefaultAsync(x => x.Id == id);
+            return _dbContext.StockWarehouses.FindInApplicationAsync(applicationId, id);
         }
 
         public Task<StockWarehouse> CreateAsync(Guid? applicationId, StockWarehouse model, Guid userId)
@@ -42,8 +42,7 @@ namespace GALREVAN.SWarehouse.Business.Services
 
         public async Task<bool> DeleteManyAsync(Guid? applicationId, Guid[] ids)
         {
-            var warehouses = await _dbContext.StockWarehouses.OfApplication(applicationId)
-                .Where(x => ids.Contains(x.Id)).ToListAsync();
+            var warehouses = await _dbContext.StockWarehouses.FindManyInApplicationAsync(applicationId, ids);
             _dbContext.RemoveRange(warehouses);
             await _dbContext.SaveChangesAsync();
             return warehouses.Count > 0;

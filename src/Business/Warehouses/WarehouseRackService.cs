@@ -49,7 +49,7 @@ namespace GALREVAN.SWarehouse.Business.Warehouses
 
         public Task<WarehouseRack> GetAsync(Guid? applicationId, Guid id)
         {
-            return _dbContext.WarehouseRacks.OfApplication(applicationId).FirstOrDefaultAsync(x => x.Id == id);
+            return _dbContext.WarehouseRacks.FindInApplicationAsync(applicationId, id);
         }
 
         public async Task<WarehouseRack> CreateAsync(Guid userId, Guid? applicationId, WarehouseRack warehouseRack,
@@ -76,8 +76,7 @@ namespace GALREVAN.SWarehouse.Business.Warehouses
 
         public async Task<bool> DeleteManyAsync(Guid? applicationId, Guid[] ids)
         {
-            var racks = await _dbContext.WarehouseRacks.OfApplication(applicationId)
-                .Where(x => ids.Contains(x.Id)).ToListAsync();
+            var racks = await _dbContext.WarehouseRacks.FindManyInApplicationAsync(applicationId, ids);
             var rackIds = racks.Select(x => x.Id).ToList();
             _dbContext.WarehouseRackAttributes.RemoveRange(
                 await _dbContext.WarehouseRackAttributes.Where(x => rackIds.Contains(x.RackId)).ToListAsync());
