@@ -15,6 +15,9 @@ builder.Services.AddScoped<IStockLocationService, StockLocationService>();
 builder.Services.AddScoped<IWarehouseRackService, WarehouseRackService>();
 builder.Services.AddScoped<IStockMoveService, StockMoveService>();
 builder.Services.AddScoped<IStockMoveLineService, StockMoveLineService>();
+builder.Services.AddScoped<IStockMoveLineRepository, StockMoveLineRepository>();
+builder.Services.AddScoped<IStockPickingService, StockPickingService>();
+builder.Services.AddScoped<IPickingOrderService, PickingOrderService>();
 
 var app = builder.Build();
 

@@ -1,3 +1,4 @@
+using GALREVAN.Framework.ApiUtils.Utils;
 using GALREVAN.Framework.Common.Responses;
 using GALREVAN.SWarehouse.DB;
 using GALREVAN.SWarehouse.Entities;
@@ -91,6 +92,15 @@ namespace GALREVAN.SWarehouse.Business.Services
             var moveIds = moves.Select(x => (Guid?)x.Id).ToList();
             dbContext.RemoveRange(await dbContext.StockMoveLines.Where(x => moveIds.Contains(x.MoveId)).ToListAsync());
             dbContext.RemoveRange(moves);
+        }
+
+        /// <summary>The picking with its moves.</summary>
+        public static async Task<StockPickingViewModel> ToViewAsync(this WarehouseDbContext dbContext, StockPicking picking)
+        {
+            var view = AutoMapperUtils.GetMapper<StockPicking, StockPickingViewModel>().Map<StockPickingViewModel>(picking);
+            view.Moves = await dbContext.StockMoves.Where(x => x.PickingId == picking.Id).OrderBy(x => x.CreatedDate)
+                .ToListAsync();
+            return view;
         }
     }
 }
