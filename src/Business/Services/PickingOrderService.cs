@@ -70,8 +70,7 @@ namespace GALREVAN.SWarehouse.Business.Services
             var picking = await _dbContext.StockPickings.FindInApplicationAsync(applicationId, id)
                 ?? throw new ArgumentException("PickingNotFound");
             var moves = await _dbContext.StockMoves.Where(x => x.PickingId == id).ToListAsync();
-            var moveIds = moves.Select(x => (Guid?)x.Id).ToList();
-            var lines = await _dbContext.StockMoveLines.Where(x => moveIds.Contains(x.MoveId)).ToListAsync();
+            var lines = await _dbContext.LinesOfMovesAsync(moves);
             picking.State = state;
             moves.ForEach(x => x.State = state);
             lines.ForEach(x => x.State = state);

@@ -86,11 +86,16 @@ namespace GALREVAN.SWarehouse.Business.Services
             return move;
         }
 
+        public static Task<List<StockMoveLine>> LinesOfMovesAsync(this WarehouseDbContext dbContext, List<StockMove> moves)
+        {
+            var moveIds = moves.Select(x => (Guid?)x.Id).ToList();
+            return dbContext.StockMoveLines.Where(x => moveIds.Contains(x.MoveId)).ToListAsync();
+        }
+
         /// <summary>Removes the moves with their move lines. The caller saves the changes.</summary>
         public static async Task RemoveMovesWithLinesAsync(this WarehouseDbContext dbContext, List<StockMove> moves)
         {
-            var moveIds = moves.Select(x => (Guid?)x.Id).ToList();
-            dbContext.RemoveRange(await dbContext.StockMoveLines.Where(x => moveIds.Contains(x.MoveId)).ToListAsync());
+            dbContext.RemoveRange(await dbContext.LinesOfMovesAsync(moves));
             dbContext.RemoveRange(moves);
         }
 
