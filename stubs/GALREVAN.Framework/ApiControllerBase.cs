@@ -22,7 +22,7 @@ namespace GALREVAN.Framework.ApiUtils.Controllers
             {
                 var user = new RequestUser
                 {
-                    UserId = Guid.TryParse(Request.Headers["X-User-Id"], out var userId) ? userId : Guid.Empty,
+                    UserId = ParseGuid(Request.Headers["X-User-Id"]) ?? Guid.Empty,
                     ApplicationId = ParseGuid(Request.Headers["X-Application-Id"])
                 };
                 var result = await func(user, ParseGuid(Request.Query["applicationId"]));
