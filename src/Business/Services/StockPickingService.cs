@@ -29,13 +29,9 @@ namespace GALREVAN.SWarehouse.Business.Services
 
         public async Task<StockPickingViewModel> SaveAsync(Guid? applicationId, StockPickingRequestModel model, Guid userId)
         {
-            if ((await FindAsync(applicationId, model.Id))?.IsLocked == true)
-            {
-                throw new ArgumentException("StockPickingLocked");
-            }
             var mapper = AutoMapperUtils.GetMapper<StockPickingRequestModel, StockPicking>();
             var picking = await _dbContext.SaveEntityAsync<StockPicking>(applicationId, model.Id, userId,
-                stored => mapper.Map(model, stored));
+                stored => stored.IsLocked ? throw new ArgumentException("StockPickingLocked") : mapper.Map(model, stored));
             picking.State ??= PickingStates.Draft;
             await _dbContext.SaveChangesAsync();
             return await _dbContext.ToViewAsync(picking);
