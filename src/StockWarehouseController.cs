@@ -85,8 +85,8 @@ namespace GALREVAN.SWarehouse.Apis
         {
             return await ExecuteFunction(async (user, applicationId) =>
             {
-                // The route id is used only to confirm that the warehouse exists in this
-                // application before the update runs.
+                // The route id confirms that the warehouse exists in this application and names
+                // the record that the update writes.
                 var item = await _stockWarehouseService.FindAsync(applicationId ?? user.ApplicationId, id);
                 if (item == null)
                 {
@@ -95,8 +95,8 @@ namespace GALREVAN.SWarehouse.Apis
                     throw new ArgumentException("WarehouseNotFound");
                 }
 
-                // UpdateAsync receives the body model, not the route id, so the record that gets
-                // updated is identified by the model.
+                // UpdateAsync identifies the record by the model, so the model takes the route id.
+                model.Id = id;
                 var result = await _stockWarehouseService.UpdateAsync(applicationId ?? user.ApplicationId, model, user.UserId);
 
                 return result;

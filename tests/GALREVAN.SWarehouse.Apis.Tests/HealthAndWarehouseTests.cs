@@ -37,8 +37,12 @@ namespace GALREVAN.SWarehouse.Apis.Tests
         {
             var id = (await DataAsync(HttpMethod.Post, "/v1.0/stock-warehouse", new { code = "W1", name = "Main" })).Str("id");
 
-            var updated = await DataAsync(HttpMethod.Put, "/v1.0/stock-warehouse/" + id, new { id, code = "W1", name = "Renamed" });
+            var otherId = (await DataAsync(HttpMethod.Post, "/v1.0/stock-warehouse", new { code = "W2", name = "Other" })).Str("id");
+
+            var updated = await DataAsync(HttpMethod.Put, "/v1.0/stock-warehouse/" + id, new { id = otherId, code = "W1", name = "Renamed" });
+            Assert.Equal(id, updated.Str("id"));
             Assert.Equal("Renamed", updated.Str("name"));
+            Assert.Equal("Other", (await DataAsync(HttpMethod.Get, "/v1.0/stock-warehouse/" + otherId)).Str("name"));
             Assert.Equal(UserId.ToString(), updated.Str("updatedBy"));
             Assert.Equal("WarehouseNotFound",
                 await ErrorAsync(HttpMethod.Put, "/v1.0/stock-warehouse/" + Guid.NewGuid(), new { id, name = "X" }));
