@@ -31,13 +31,9 @@ namespace GALREVAN.SWarehouse.Business.Services
             return SaveAsync(applicationId, Guid.Empty, model, userId);
         }
 
-        public async Task<StockWarehouse> UpdateAsync(Guid? applicationId, StockWarehouse model, Guid userId)
+        public Task<StockWarehouse> UpdateAsync(Guid? applicationId, StockWarehouse model, Guid userId)
         {
-            if (await FindAsync(applicationId, model.Id) == null)
-            {
-                throw new ArgumentException("WarehouseNotFound");
-            }
-            return await SaveAsync(applicationId, model.Id, model, userId);
+            return SaveAsync(applicationId, model.Id, model, userId);
         }
 
         public async Task<bool> DeleteManyAsync(Guid? applicationId, Guid[] ids)
