@@ -43,12 +43,12 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
                 // The filter comes in as a JSON string in the query. The default "{ }"
                 // deserializes to an empty model, but the JSON literal "null" yields null and the
                 // next line throws.
-                var queryDonViTinh = JsonSerializer.Deserialize<StockMoveQueryModel>(queryString);
+                var stockMoveQueryModel = JsonSerializer.Deserialize<StockMoveQueryModel>(queryString);
                 // The paging values from the query string always overwrite any paging fields
                 // inside the JSON filter.
-                queryDonViTinh.PageSize = pageSize;
-                queryDonViTinh.CurrentPage = currentPage;
-                var orders = await _stockMoveService.GetFilterAsync(applicationId ?? user.ApplicationId, queryDonViTinh);
+                stockMoveQueryModel.PageSize = pageSize;
+                stockMoveQueryModel.CurrentPage = currentPage;
+                var orders = await _stockMoveService.GetFilterAsync(applicationId ?? user.ApplicationId, stockMoveQueryModel);
                 return orders;
             });
         }
