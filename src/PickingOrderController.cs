@@ -29,14 +29,10 @@ namespace GALREVAN.SWarehouse.Apis
     {
         private IPickingOrderService _pickingOrderService;
 
-        /// <summary>
-        /// The service arrives as IPickingOrderService, so the parameter name does not reflect its
-        /// type.
-        /// </summary>
-        public PickingOrderController(IPickingOrderService stockService, ILogger<ApiControllerBase> logger
+        public PickingOrderController(IPickingOrderService pickingOrderService, ILogger<ApiControllerBase> logger
             ) : base(logger)
         {
-            _pickingOrderService = stockService;
+            _pickingOrderService = pickingOrderService;
         }
 
         [HttpPost]
@@ -54,7 +50,7 @@ namespace GALREVAN.SWarehouse.Apis
 
 
         [HttpGet]
-        [ProducesResponseType(typeof(bool), 200)]
+        [ProducesResponseType(typeof(bool), StatusCodes.Status200OK)]
         public virtual async Task<IActionResult> GetLastStock([FromQuery]string origin)
         {
             return await ExecuteFunction(async (user, applicationId) =>
@@ -70,7 +66,7 @@ namespace GALREVAN.SWarehouse.Apis
         /// already takes GET with a path segment.
         /// </summary>
         [HttpGet("export-file")]
-        [ProducesResponseType(typeof(ResponsePagination<CreateStockResponseModel>), 200)]
+        [ProducesResponseType(typeof(ResponsePagination<CreateStockResponseModel>), StatusCodes.Status200OK)]
         public async Task<IActionResult> ExportFileGoodDelivery([FromQuery] Guid id)
         {
             return await ExecuteFunction(async (user, applicationId) =>
@@ -82,7 +78,7 @@ namespace GALREVAN.SWarehouse.Apis
         }
 
         [HttpGet("{id}")]
-        [ProducesResponseType(typeof(bool), 200)]
+        [ProducesResponseType(typeof(bool), StatusCodes.Status200OK)]
         public virtual async Task<IActionResult> FindAsync(Guid id)
         {
             return await ExecuteFunction(async (user, applicationId) =>
@@ -97,7 +93,7 @@ namespace GALREVAN.SWarehouse.Apis
         /// The target state comes from the query string and is passed to the service as given.
         /// </summary>
         [HttpPut("confirm/{id}")]
-        [ProducesResponseType(typeof(bool), 200)]
+        [ProducesResponseType(typeof(bool), StatusCodes.Status200OK)]
         public virtual async Task<IActionResult> ConfirmStockPicking(Guid id,[FromQuery] string state)
         {
             return await ExecuteFunction(async (user, applicationId) =>
