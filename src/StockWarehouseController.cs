@@ -34,7 +34,7 @@ namespace GALREVAN.SWarehouse.Apis
         }
 
         [HttpGet]
-        [ProducesResponseType(typeof(ResponsePagination<GALREVAN.SWarehouse.Entities.StockWarehouse>), 200)]
+        [ProducesResponseType(typeof(ResponsePagination<GALREVAN.SWarehouse.Entities.StockWarehouse>), StatusCodes.Status200OK)]
         public async Task<IActionResult> GetAllAsync([FromQuery] int currentPage = 1,
             [FromQuery] int pageSize = 20, [FromQuery] string queryString = "{ }")
         {
@@ -56,7 +56,7 @@ namespace GALREVAN.SWarehouse.Apis
         }
 
         [HttpGet("{id}")]
-        [ProducesResponseType(typeof(ResponseObject<GALREVAN.SWarehouse.Entities.StockWarehouse>), 200)]
+        [ProducesResponseType(typeof(ResponseObject<GALREVAN.SWarehouse.Entities.StockWarehouse>), StatusCodes.Status200OK)]
         public async Task<IActionResult> Get(Guid id)
         {
             return await ExecuteFunction(async (user, applicationId) =>
@@ -68,7 +68,7 @@ namespace GALREVAN.SWarehouse.Apis
         }
 
         [HttpPost]
-        [ProducesResponseType(typeof(ResponseObject<GALREVAN.SWarehouse.Entities.StockWarehouse>), 200)]
+        [ProducesResponseType(typeof(ResponseObject<GALREVAN.SWarehouse.Entities.StockWarehouse>), StatusCodes.Status200OK)]
         public async Task<IActionResult> Create([FromBody] GALREVAN.SWarehouse.Entities.StockWarehouse model)
         {
             return await ExecuteFunction(async (user, applicationId) =>
@@ -80,7 +80,7 @@ namespace GALREVAN.SWarehouse.Apis
         }
 
         [HttpPut("{id}")]
-        [ProducesResponseType(typeof(ResponseObject<GALREVAN.SWarehouse.Entities.StockWarehouse>), 200)]
+        [ProducesResponseType(typeof(ResponseObject<GALREVAN.SWarehouse.Entities.StockWarehouse>), StatusCodes.Status200OK)]
         public async Task<IActionResult> Update(Guid id, [FromBody] GALREVAN.SWarehouse.Entities.StockWarehouse model)
         {
             return await ExecuteFunction(async (user, applicationId) =>
@@ -108,7 +108,7 @@ namespace GALREVAN.SWarehouse.Apis
         /// array.
         /// </summary>
         [HttpPost("delete/many")]
-        [ProducesResponseType(typeof(ResponseObject<bool>), 200)]
+        [ProducesResponseType(typeof(ResponseObject<bool>), StatusCodes.Status200OK)]
         public async Task<IActionResult> DeleteMany([FromBody] Guid[] deleteIds)
         {
             return await ExecuteFunction(async (user, applicationId) =>
