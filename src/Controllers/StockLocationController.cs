@@ -56,7 +56,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
                 stockLocationQueryModel.CurrentPage = currentPage;
                 stockLocationQueryModel.Types = type;
                 var list = await _stockLocationService.GetAllAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     stockLocationQueryModel);
                 return list;
             });
@@ -93,7 +93,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
                 stockLocationQueryModel.Labels = labels;
                 stockLocationQueryModel.Sort = sort;
                 var list = await _stockLocationService.GetAllAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     stockLocationQueryModel);
                 return list;
             });
@@ -107,7 +107,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
             return await ExecuteFunction(async (user, applicationId) =>
             {
                 var result = await _stockLocationService.FindAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId, id);
+                    applicationId ?? user.ApplicationId, id);
                 return result;
             });
         }
@@ -119,7 +119,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
             return await ExecuteFunction(async (user, applicationId) =>
             {
                 var result = await _stockLocationService.SaveAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     model,
                     user.UserId);
                 return result;
@@ -137,7 +137,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
                 // the save to another location.
                 model.Id = id;
                 var result = await _stockLocationService.SaveAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     model,
                     user.UserId);
                 return result;
@@ -160,7 +160,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
                     item.Id = Guid.NewGuid();
                 }
                 var result = await _stockLocationService.SaveAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     models,
                     user.UserId);
                 return result;
@@ -180,7 +180,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
                     item.Id = Guid.NewGuid();
                 }
                 var result = await _stockLocationService.PatchUpdateAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     models,
                     user.UserId);
                 return result;
@@ -198,7 +198,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
                 // location named in the URL.
                 patchRequestModel.Id = id;
                 var result = await _stockLocationService.PatchUpdateAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     patchRequestModel,
                     user.UserId);
                 return result;
@@ -218,7 +218,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
             return await ExecuteFunction(async (user, applicationId) =>
             {
                 var deletedEntities = await _stockLocationService.DeleteManyAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     deleteIds);
                 return deletedEntities;
             });
@@ -236,7 +236,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
             return await ExecuteFunction(async (user, applicationId) =>
             {
                 var deletedEntities = await _stockLocationService.DeleteManyAsync(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     deleteIds);
                 return ResponseUtils.CreateReponseDeleteMulti(deletedEntities);
             });
@@ -254,7 +254,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
             return await ExecuteFunction(async (user, applicationId) =>
             {
                 var result = await _stockLocationService.IsCodeAvailable(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId, code, Guid.Empty);
+                    applicationId ?? user.ApplicationId, code, Guid.Empty);
                 return result;
             });
         }
@@ -272,7 +272,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
             return await ExecuteFunction(async (user, applicationId) =>
             {
                 var result = await _stockLocationService.IsCodeAvailable(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId, type, code);
+                    applicationId ?? user.ApplicationId, type, code);
                 return result;
             });
         }
@@ -288,7 +288,7 @@ namespace GALREVAN.SWarehouse.Apis.Controllers
             return await ExecuteFunction(async (user, applicationId) =>
             {
                 var stockLocations = await _stockLocationService.FindByParentId(
-                    applicationId.HasValue ? applicationId.GetValueOrDefault() : user.ApplicationId,
+                    applicationId ?? user.ApplicationId,
                     parentId, code);
                 return stockLocations;
             });
